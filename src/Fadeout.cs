@@ -1,0 +1,20 @@
+using UnityEngine;
+
+[System.Serializable]
+public class FadeOut : MonoBehaviour {
+	public FadeOut(): base() { }
+	/// <summary>
+	/// 351 FixedUpdate steps until deactivation, about 7 s at 0.02 s per step.
+	/// </summary>
+	private int z = 350;
+	
+	public virtual void FixedUpdate() {
+		z--;
+		
+		if (z < 0){
+			this.gameObject.active = false;
+		}
+	}
+	
+	public virtual void Main() { }
+}
