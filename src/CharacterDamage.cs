@@ -79,10 +79,11 @@ public class CharacterDamage : MonoBehaviour {
 		position.z = target.transform.position.z;
 		transform.position = position;
 		Quaternion rotation = transform.localRotation;
-		// Only x, y and z of the quaternion are copied; w keeps its current value.
+		// All four parts of the quaternion are copied, so the player takes the spawn point's rotation.
 		rotation.x = target.transform.localRotation.x;
 		rotation.y = target.transform.localRotation.y;
 		rotation.z = target.transform.localRotation.z;
+		rotation.w = target.transform.localRotation.w;
 		transform.localRotation = rotation;
 		
 	}

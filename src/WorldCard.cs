@@ -112,18 +112,18 @@ public class WorldCard : MonoBehaviour
 				// The camera gets the negated latitude and the raw longitude, without the 180
 				// degree offset used for markers.
 				UnityScript.Lang.UnityRuntimeServices.Invoke(cameraObjectScript, "jumpTo", new object[]{gpsLat * -1, gpsLng}, typeof(MonoBehaviour));
-				// The history shifts before it is read, so actionPointObject0 shows the previously
-				// shown record, not the new one.
+				// The history shifts before it is read, so actionPointObject0, 1 and 2 show the new
+				// record and the two before it.
 				actionObj2 = actionObj1;
 				actionObj1 = actionObj0;
 				actionObj0 = tmp;				
 				
-				gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj1, "gameobjectLat"));
-				gpsLng = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj1, "gameobjectLng"));				
+				gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj0, "gameobjectLat"));
+				gpsLng = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj0, "gameobjectLng"));				
 				RotateGameObjectTo(actionPointObject0, gpsLat * -1,  gpsLng -180);
 				
-				gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj2, "gameobjectLat"));
-				gpsLng = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj2, "gameobjectLng"));				
+				gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj1, "gameobjectLat"));
+				gpsLng = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj1, "gameobjectLng"));				
 				RotateGameObjectTo(actionPointObject1, gpsLat * -1,  gpsLng -180);								
 				
 				gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj2, "gameobjectLat"));
