@@ -20,6 +20,7 @@ public static class Program
 	{
 		Scenes.Register();
 		Engine.quit = false;
+		Engine.Hover(null);
 		Time.timeScale = 1;
 		Engine.Load(scene);
 	}
@@ -58,8 +59,9 @@ public static class Program
 		foreach (Component c in found.GetComponents(typeof(Component)).Where(c => c is not Transform)) {
 			var values = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
 				.Select(f => f.Name + "=" + Show(f.GetValue(c)))
-				.Concat(c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)
-					.Where(p => p.GetIndexParameters().Length == 0).Select(p => p.Name + "=" + Show(p.GetValue(c))));
+				.Concat(c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public)
+					.Where(p => p.DeclaringType.IsSubclassOf(typeof(Component)) && p.GetIndexParameters().Length == 0)
+					.Select(p => p.Name + "=" + Show(p.GetValue(c))));
 			Engine.Log("  " + c.GetType().Name + ": " + string.Join(", ", values));
 		}
 	}

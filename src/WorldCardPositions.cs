@@ -89,6 +89,7 @@ public class WorldCardPositions : MonoBehaviour
 			if(((System.Collections.CollectionBase)arrBodies).Count > arrBodyIndex)
 			{
 				object tmp = arrBodies[arrBodyIndex];
+				arrBodyIndex += 1;
 				
 				// Status text is only written for records with a create stamp, so random offline
 				// entries never overwrite it.

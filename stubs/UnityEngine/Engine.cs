@@ -66,7 +66,8 @@ namespace UnityEngine
 			}
 			clicked = false;
 			Broadcast("Update");
-			foreach (var r in routines.ToArray().Where(r => r.frame != frameCount)) {
+			// yield return null waits a frame; yield return www waits until the request is done.
+			foreach (var r in routines.ToArray().Where(r => r.frame != frameCount || r.routine.Current is WWW)) {
 				(r.routine.Current as WWW)?.Wait();
 				if (!r.owner || !r.routine.MoveNext()) routines.Remove(r);
 			}

@@ -156,7 +156,12 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		public bool enabled = true;
+		bool isEnabled = true;
+		public bool enabled
+		{
+			get => isEnabled;
+			set { if (value != isEnabled) Engine.Log((value ? "enabled " : "disabled ") + name + " " + GetType().Name); isEnabled = value; }
+		}
 	}
 
 	public class MonoBehaviour : Behaviour
