@@ -55,7 +55,7 @@ public static class Program
 		}
 		Transform t = found.transform;
 		Engine.Log($"{name}: position {t.position} rotation {t.rotation.eulerAngles} parent {(t.parent ? t.parent.name : "none")} active {found.active}");
-		Engine.Log("  children: " + string.Join(", ", t.Cast<Transform>().Select(c => c.name)));
+		foreach (Transform child in t) Engine.Log($"  child {child.name}: position {child.position} rotation {child.rotation.eulerAngles}");
 		foreach (Component c in found.GetComponents(typeof(Component)).Where(c => c is not Transform)) {
 			var values = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
 				.Select(f => f.Name + "=" + Show(f.GetValue(c)))

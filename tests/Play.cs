@@ -15,6 +15,9 @@ static class Play
 {
 	public static StringWriter Output;
 
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void AllOffline() => Offline();
+
 	public static void Start(string scene, string lines = "")
 	{
 		Output = new StringWriter();
@@ -43,7 +46,7 @@ static class Play
 	public static void Turned(string name, float x, float y) =>
 		Assert.InRange(Quaternion.Angle(Find(name).transform.rotation, Quaternion.Euler(x, y, 0)), 0, 0.1f);
 
-	// The game's URLs reach nothing: the proxy is a loopback port where nothing listens.
+	// The game's URLs reach nothing outside: the proxy is a loopback port where nothing listens.
 	public static void Offline()
 	{
 		var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -76,5 +79,9 @@ public class Server : IDisposable
 
 	public int Bodies() => int.Parse(Get("action=get&actionSub=lastId"));
 
-	public void Dispose() => app.StopAsync().GetAwaiter().GetResult();
+	public void Dispose()
+	{
+		app.StopAsync().GetAwaiter().GetResult();
+		Play.Offline();
+	}
 }

@@ -27,7 +27,6 @@ public class ServerTests
 			Play.Run("frames 1");
 			Assert.Equal("2", Play.Text("statusText"));
 		}
-		Play.Offline();
 		Play.Start("LaichenbergMenu", "frames 202");
 		Assert.Equal("offline", Play.Text("statusText"));
 		Assert.Equal("no news", Play.Text("newsText"));
@@ -56,7 +55,6 @@ public class ServerTests
 	[InlineData(9.5f, 0)]
 	public void DroppedBodyLandsAndSoundsOnceBelowFive(float floorY, int sounds)
 	{
-		Play.Offline();
 		Play.Start("LaichenbergTrashContainer");
 		Play.Find("Floor").transform.position = new Vector3(0, floorY, 0);
 		Play.Run("frames 150");
@@ -69,7 +67,6 @@ public class ServerTests
 	[Fact]
 	public void TrashContainerOfflineDropsRandomGreenBodies()
 	{
-		Play.Offline();
 		Play.Start("LaichenbergTrashContainer", "frames 22");
 		Assert.StartsWith("no access to internet.", Play.Text("statusText"));
 		Assert.Equal("textureVariantGreen", Play.Chest(Play.Find("Body")));
@@ -116,7 +113,6 @@ public class ServerTests
 			Assert.Equal(10, Vector3.Distance(Play.Find("Camera").transform.position, Vector3.zero), 3);
 			Assert.Equal("+++ LIVE +++ INCOMING FRAGS +++ LIVE +++ ", Play.Text("liveText"));
 		}
-		Play.Offline();
 		Play.Start("LaichenbergWorld", "frames 22");
 		Assert.StartsWith("no access to internet.", Play.Text("statusText"));
 		Play.Turned("Globe/Marker", 40.3f, 171.5f);
@@ -145,7 +141,6 @@ public class ServerTests
 			Play.Turned("Pointer", 46.95f, 172.55f);
 			Assert.Equal("+++ LIVE +++ INCOMING FRAGS +++ LIVE +++", Play.Text("liveText"));
 		}
-		Play.Offline();
 		Play.Start("WorldCardPositions", "frames 22");
 		Assert.StartsWith("no access to internet.", Play.Text("statusText"));
 		Play.Turned("Pointer", 40.3f, 171.5f);

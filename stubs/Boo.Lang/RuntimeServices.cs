@@ -8,7 +8,7 @@ namespace Boo.Lang.Runtime
 {
 	public static class RuntimeServices
 	{
-		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase;
+		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public;
 
 		public static object GetProperty(object target, string name)
 		{
@@ -119,8 +119,8 @@ namespace Boo.Lang.Runtime
 		// target[args] when name is empty, else target.name[args].
 		public static object GetSlice(object target, string name, object[] args)
 		{
-			object sliced = name == string.Empty ? target : GetProperty(target, name);
-			return sliced is Array array ? array.GetValue(Convert.ToInt32(args[0])) : Invoke(sliced, "get_Item", args);
+			var array = (Array)(name == string.Empty ? target : GetProperty(target, name));
+			return array.GetValue(Convert.ToInt32(args[0]));
 		}
 
 		public static float UnboxSingle(object value) => Convert.ToSingle(value);

@@ -93,13 +93,6 @@ namespace UnityEngine
 				Engine.Log("SendMessage " + method + " has no receiver!");
 		}
 
-		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool received = false;
-			for (Transform t = transform; t != null; t = t.parent) received |= Engine.Send(t.gameObject, method, value);
-			if (!received && options == SendMessageOptions.RequireReceiver) Engine.Log("SendMessage " + method + " has no receiver!");
-		}
-
 		internal GameObject Clone(Dictionary<Object, Object> map)
 		{
 			var copy = new GameObject(name) { tag = tag, active = active };
@@ -148,8 +141,12 @@ namespace UnityEngine
 		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
 			gameObject.SendMessage(method, value, options);
 
-		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-			gameObject.SendMessageUpwards(method, value, options);
+		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			bool received = false;
+			for (Transform t = transform; t != null; t = t.parent) received |= Engine.Send(t.gameObject, method, value);
+			if (!received && options == SendMessageOptions.RequireReceiver) Engine.Log("SendMessage " + method + " has no receiver!");
+		}
 
 		internal virtual Component Clone() => (Component)MemberwiseClone();
 	}

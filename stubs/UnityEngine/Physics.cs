@@ -31,8 +31,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
 		public Transform transform => collider.transform;
 	}
 
@@ -80,7 +78,7 @@ namespace UnityEngine
 					}
 				}
 				if (near <= far) {
-					hit = new RaycastHit { collider = c, point = origin + direction * near, distance = near };
+					hit = new RaycastHit { collider = c };
 					distance = near;
 				}
 			}

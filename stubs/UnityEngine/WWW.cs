@@ -29,6 +29,6 @@ namespace UnityEngine
 		}
 
 		// Stand-in: the frame loop waits here until the request is done.
-		internal void Wait() => request.Wait();
+		internal void Wait() { if (!isDone) request.Wait(); }
 	}
 }
