@@ -11,7 +11,13 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		Start(args.Length > 0 ? args[0] : "Splash");
+		string scene = args.Length > 0 ? args[0] : "Splash";
+		Scenes.Register();
+		if (!Engine.scenes.ContainsKey(scene)) {
+			Engine.Log("scenes: " + string.Join(", ", Engine.scenes.Keys));
+			return;
+		}
+		Start(scene);
 		string line;
 		while (!Engine.quit && (line = Console.ReadLine()) != null) Command(line);
 	}
