@@ -41,12 +41,13 @@ namespace UnityEngine
 
 		internal static void Step()
 		{
+			IEnumerable<Collider> colliders = All<Collider>();
 			foreach (Rigidbody body in All<Rigidbody>().Where(b => !b.resting)) {
 				body.velocity += new Vector3(0, -9.81f, 0) * Time.deltaTime;
 				body.transform.position += body.velocity * Time.deltaTime;
 				var own = Colliders(body.transform, new List<Collider>());
 				foreach (Collider mine in own)
-					foreach (Collider other in All<Collider>().Except(own).Where(mine.Touches)) {
+					foreach (Collider other in colliders.Except(own).Where(mine.Touches)) {
 						body.resting = true;
 						body.velocity = Vector3.zero;
 						Engine.Send(mine.gameObject, "OnCollisionEnter", new Collision { other = other });
