@@ -37,8 +37,8 @@ public static class Program
 		string[] words = line.Trim().Split(' ', 2);
 		string arg = words.Length > 1 ? words[1].Trim() : "";
 		switch (words[0]) {
-			case "frames":
-				for (int i = int.Parse(arg); i > 0 && !Engine.quit; i--) Engine.Frame();
+			case "frames" when int.TryParse(arg, out int count):
+				for (int i = count; i > 0 && !Engine.quit; i--) Engine.Frame();
 				break;
 			case "key": Input.Press(arg); break;
 			case "hold": Input.Hold(arg); break;
