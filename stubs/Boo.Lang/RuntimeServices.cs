@@ -22,7 +22,10 @@ namespace Boo.Lang.Runtime
 			Type type = target.GetType();
 			PropertyInfo property = type.GetProperty(name, Members);
 			if (property != null) property.SetValue(target, Coerce(value, property.PropertyType));
-			else Field(type, name).SetValue(target, Coerce(value, Field(type, name).FieldType));
+			else {
+				FieldInfo field = Field(type, name);
+				field.SetValue(target, Coerce(value, field.FieldType));
+			}
 			return value;
 		}
 

@@ -46,8 +46,9 @@ namespace UnityEngine
 				body.velocity += new Vector3(0, -9.81f, 0) * Time.deltaTime;
 				body.transform.position += body.velocity * Time.deltaTime;
 				var own = Colliders(body.transform, new List<Collider>());
+				var others = colliders.Except(own).ToList();
 				foreach (Collider mine in own)
-					foreach (Collider other in colliders.Except(own).Where(mine.Touches)) {
+					foreach (Collider other in others.Where(mine.Touches)) {
 						body.resting = true;
 						body.velocity = Vector3.zero;
 						Engine.Send(mine.gameObject, "OnCollisionEnter", new Collision { other = other });
