@@ -16,8 +16,8 @@ public class CameraMovements : MonoBehaviour {
 		// Advances 0.01 radians per frame, so bob speed follows the frame rate.
 		schaukel += 0.01f;		
 		
-		if (schaukel > 360) {
-			schaukel = 0f;
+		if (schaukel > 2 * Mathf.PI) {
+			schaukel -= 2 * Mathf.PI;
 		}
 		
 		

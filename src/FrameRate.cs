@@ -17,6 +17,8 @@ public class FrameRate : MonoBehaviour {
 	
 	// Update is called once per frame
 	public virtual void Update() {
+		// Stopped time has a deltaTime of zero, so paused frames are not counted.
+		if (Time.timeScale == 0) return;
 		timeleft -= Time.deltaTime;
 		// Each frame adds its instantaneous rate, scaled by timeScale.
 		accum += Time.timeScale/Time.deltaTime;

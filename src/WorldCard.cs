@@ -102,8 +102,8 @@ public class WorldCard : MonoBehaviour
 				// once past maxDeponieBodies.
 				inDieserDeponieCounter += 1;
 				
-				float gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(tmp, "gameobjectLat"));
-				float gpsLng = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(tmp, "gameobjectLng"));					
+				float gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(tmp, "gameobjectLat"), System.Globalization.CultureInfo.InvariantCulture);
+				float gpsLng = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(tmp, "gameobjectLng"), System.Globalization.CultureInfo.InvariantCulture);					
 				// Latitude is negated here and again in RotateGameObjectTo, so lat 40.3, lng 8.5
 				// give angles (40.3, 171.5, 0). The marker is still unparented, so setting the
 				// parent afterwards keeps this world rotation and it then turns with the planet.
@@ -118,16 +118,16 @@ public class WorldCard : MonoBehaviour
 				actionObj1 = actionObj0;
 				actionObj0 = tmp;				
 				
-				gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj0, "gameobjectLat"));
-				gpsLng = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj0, "gameobjectLng"));				
+				gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj0, "gameobjectLat"), System.Globalization.CultureInfo.InvariantCulture);
+				gpsLng = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj0, "gameobjectLng"), System.Globalization.CultureInfo.InvariantCulture);				
 				RotateGameObjectTo(actionPointObject0, gpsLat * -1,  gpsLng -180);
 				
-				gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj1, "gameobjectLat"));
-				gpsLng = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj1, "gameobjectLng"));				
+				gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj1, "gameobjectLat"), System.Globalization.CultureInfo.InvariantCulture);
+				gpsLng = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj1, "gameobjectLng"), System.Globalization.CultureInfo.InvariantCulture);				
 				RotateGameObjectTo(actionPointObject1, gpsLat * -1,  gpsLng -180);								
 				
-				gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj2, "gameobjectLat"));
-				gpsLng = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj2, "gameobjectLng"));				
+				gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj2, "gameobjectLat"), System.Globalization.CultureInfo.InvariantCulture);
+				gpsLng = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(actionObj2, "gameobjectLng"), System.Globalization.CultureInfo.InvariantCulture);				
 				RotateGameObjectTo(actionPointObject2, gpsLat * -1,  gpsLng -180);												
 
 				/* GameObject is always child of a rotated "planet" object */

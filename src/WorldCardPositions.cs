@@ -100,8 +100,8 @@ public class WorldCardPositions : MonoBehaviour
 						+ Boo.Lang.Runtime.RuntimeServices.GetProperty(tmp, "gameobjectCreate") + " +++";
 				
 				 /* Let the ball roll .. set it to the update position of the info on the other system. */
-				float gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(tmp, "gameobjectLat"));
-				float gpsLng = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(tmp, "gameobjectLng"));					
+				float gpsLat = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(tmp, "gameobjectLat"), System.Globalization.CultureInfo.InvariantCulture);
+				float gpsLng = Convert.ToSingle(Boo.Lang.Runtime.RuntimeServices.GetProperty(tmp, "gameobjectLng"), System.Globalization.CultureInfo.InvariantCulture);					
 				// With the second negation in RotateGameObjectTo, lat 40.3, lng 8.5 end as angles
 				// (40.3, 171.5, 0).
 				RotateGameObjectTo(positionPointerObj, gpsLat * -1,  gpsLng -180);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -45,6 +46,16 @@ static class Play
 
 	public static void Turned(string name, float x, float y) =>
 		Assert.InRange(Quaternion.Angle(Find(name).transform.rotation, Quaternion.Euler(x, y, 0)), 0, 0.1f);
+
+	// Runs where decimals are written with a comma, as on many players' systems.
+	public static void WithDecimalComma(Action run)
+	{
+		var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try { run(); } finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
+	}
 
 	// The game's URLs reach nothing outside: the proxy is a loopback port where nothing listens.
 	public static void Offline()

@@ -113,7 +113,7 @@ public class ServerTests
 			Assert.Equal(10, Vector3.Distance(Play.Find("Camera").transform.position, Vector3.zero), 3);
 			Assert.Equal("+++ LIVE +++ INCOMING FRAGS +++ LIVE +++ ", Play.Text("liveText"));
 		}
-		Play.Start("LaichenbergWorld", "frames 22");
+		Play.WithDecimalComma(() => Play.Start("LaichenbergWorld", "frames 22"));
 		Assert.StartsWith("no access to internet.", Play.Text("statusText"));
 		Play.Turned("Globe/Marker", 40.3f, 171.5f);
 	}
@@ -141,7 +141,7 @@ public class ServerTests
 			Play.Turned("Pointer", 46.95f, 172.55f);
 			Assert.Equal("+++ LIVE +++ INCOMING FRAGS +++ LIVE +++", Play.Text("liveText"));
 		}
-		Play.Start("WorldCardPositions", "frames 22");
+		Play.WithDecimalComma(() => Play.Start("WorldCardPositions", "frames 22"));
 		Assert.StartsWith("no access to internet.", Play.Text("statusText"));
 		Play.Turned("Pointer", 40.3f, 171.5f);
 	}

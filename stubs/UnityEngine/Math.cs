@@ -102,6 +102,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		public const float PI = MathF.PI;
 		public const float Deg2Rad = MathF.PI / 180;
 		public const float Rad2Deg = 180 / MathF.PI;
 		public static float Sin(float f) => MathF.Sin(f);
