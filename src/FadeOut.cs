@@ -6,12 +6,12 @@ public class FadeOut : MonoBehaviour {
 	/// <summary>
 	/// 351 FixedUpdate steps until deactivation, about 7 s at 0.02 s per step.
 	/// </summary>
-	private int z = 350;
+	private int stepsLeft = 350;
 	
 	public virtual void FixedUpdate() {
-		z--;
+		stepsLeft--;
 		
-		if (z < 0){
+		if (stepsLeft < 0){
 			this.gameObject.active = false;
 		}
 	}
