@@ -36,8 +36,7 @@ public class HauptmannCharacterDamage : MonoBehaviour
 			AudioSource.PlayClipAtPoint(dieSound, transform.position);
 		}
 		if (deadReplacement ) {
-			Transform dead = ( Transform) null ;
-            dead   = (  Transform )  Instantiate(deadReplacement,  transform.position, transform.rotation);
+            Transform dead = (Transform)Instantiate(deadReplacement, transform.position, transform.rotation);
 
 				// Make sure new dead body has prop rotations and 
 				// such (only copies one skeleton; so no accessories / clothes

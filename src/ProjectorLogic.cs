@@ -46,19 +46,18 @@ public class ProjectorLogic : MonoBehaviour
     /// </summary>
     public void FixedUpdate()
     {
-        ProjectorLogic projectorLogic = this;
         if (Input.anyKeyDown) Application.LoadLevel("LaichenbergMenu");
         // The decrement comes before the test, so after a reset to 100 the next fetch comes 101
         // steps later.
         this.checkBodyCounter = checked(this.checkBodyCounter - 1);
         if (this.checkBodyCounter < 0)
         {
-            this.StartCoroutine_Auto(projectorLogic.checkDeadBodies());
+            this.StartCoroutine_Auto(checkDeadBodies());
             this.checkBodyCounter = 100;
             // Random.Range with ints excludes the upper bound, so offline each check has a
             // one-in-three chance of queueing a random body.
             if (!this.internetActive && UnityEngine.Random.Range(0, 3) == 0) 
-                projectorLogic.addRandomBody();
+                addRandomBody();
         }
         this.waiter = checked(this.waiter - 1);
         if (this.waiter < 0)

@@ -34,10 +34,9 @@ public class SplashScreen : MonoBehaviour
 
     public void FixedUpdate()
     {
-        SplashScreen splashScreen = this;
         this.counter = checked(this.counter - 1);
-        if (this.counter < 0) splashScreen.GoToMenu();
-        if (Input.anyKey) splashScreen.GoToMenu();
+        if (this.counter < 0) GoToMenu();
+        if (Input.anyKey) GoToMenu();
     }
 
     public void GoToMenu()

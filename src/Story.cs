@@ -55,7 +55,6 @@ public class Story : MonoBehaviour
 
     public void FixedUpdate()
     {
-        Story story = this;
         this.counter = checked(this.counter - 1);
         // The counter must reach −1, so each image lasts 201 steps. Index 7 is reached after 1407
         // steps, and that ends the story.
@@ -64,9 +63,9 @@ public class Story : MonoBehaviour
             this.storyIndex = checked(this.storyIndex + 1);
             this.counter = this.countImage;
         }
-        if (this.storyIndex > 6) story.GoToMenu();
+        if (this.storyIndex > 6) GoToMenu();
         // Any held key skips the rest of the story.
-        if (Input.anyKey) story.GoToMenu();
+        if (Input.anyKey) GoToMenu();
     }
 
     /// <summary>
