@@ -77,7 +77,7 @@ public class HauptmannCharacterDamage : MonoBehaviour
         dst.rotation = src.rotation;
         foreach ( Transform child  in  dst)
         {
-            Transform curSrc = (Transform) src.Find(child.name);
+            Transform curSrc = src.Find(child.name);
             if (curSrc) {
                 CopyTransformsRecurse(curSrc, child);
             }

@@ -227,7 +227,7 @@ public class MenuLogic : MonoBehaviour {
 		
 		// Runs for every command, so box3 always ends with box1's texture and overrides the box3
 		// assignments above. Unknown points keep the previous pictures.
-		backgroundBox3.renderer.material.mainTexture =  (Texture) backgroundBox1.renderer.material.mainTexture;
+		backgroundBox3.renderer.material.mainTexture =  backgroundBox1.renderer.material.mainTexture;
 	}
 	
     /// <summary>

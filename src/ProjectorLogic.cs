@@ -165,72 +165,72 @@ public class ProjectorLogic : MonoBehaviour
     {
         object split = UnityRuntimeServices.Invoke(txt, "Split", new object[1]
         {
-          (object) '\n'
+          '\n'
         }, typeof (MonoBehaviour));
-        for (int index = 0; RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", (object) index, RuntimeServices.GetProperty(split, "Length"))); ++index)
+        for (int index = 0; RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", index, RuntimeServices.GetProperty(split, "Length"))); ++index)
         {
             object line = RuntimeServices.GetSlice(split, string.Empty, new object[1]
             {
-        (object) index
+        index
             });
             object fields = UnityRuntimeServices.Invoke(line, "Split", new object[1]
             {
-        (object) ';'
+        ';'
             }, typeof (MonoBehaviour));
             if (index == 0)
-                actualId = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", (object)string.Empty, RuntimeServices.GetSlice(fields, string.Empty, new object[1]
+                actualId = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", string.Empty, RuntimeServices.GetSlice(fields, string.Empty, new object[1]
           {
-            (object) 0
+            0
           })), typeof(string));
             else if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", RuntimeServices.GetProperty(RuntimeServices.GetSlice(fields, string.Empty, new object[1]
           {
-            (object) 0
-          }), "Length"), (object)1)))
+            0
+          }), "Length"), 1)))
             {
                 // Field map: 0 id, 1 ip, 2 country, 3 town, 4/5 virtual X/Y, 7 lat, 8 lng, 10
                 // create, 12 uniform. Fields 6, 9 and 11 are not read.
                 DeadBody body = new DeadBody();
                 body.gameobjectId = (string)RuntimeServices.Coerce(RuntimeServices.GetSlice(fields, string.Empty, new object[1]
           {
-            (object) 0
+            0
           }), typeof(string));
                 body.gameobjectIp = (string)RuntimeServices.Coerce(RuntimeServices.GetSlice(fields, string.Empty, new object[1]
           {
-            (object) 1
+            1
           }), typeof(string));
                 body.gameobjectLat = (string)RuntimeServices.Coerce(RuntimeServices.GetSlice(fields, string.Empty, new object[1]
           {
-            (object) 7
+            7
           }), typeof(string));
                 body.gameobjectLng = (string)RuntimeServices.Coerce(RuntimeServices.GetSlice(fields, string.Empty, new object[1]
           {
-            (object) 8
+            8
           }), typeof(string));
                 body.gameobjectTown = (string)RuntimeServices.Coerce(RuntimeServices.GetSlice(fields, string.Empty, new object[1]
           {
-            (object) 3
+            3
           }), typeof(string));
                 body.gameobjectCountry = (string)RuntimeServices.Coerce(RuntimeServices.GetSlice(fields, string.Empty, new object[1]
           {
-            (object) 2
+            2
           }), typeof(string));
                 body.gameobjectVirtualX = (string)RuntimeServices.Coerce(RuntimeServices.GetSlice(fields, string.Empty, new object[1]
           {
-            (object) 4
+            4
           }), typeof(string));
                 body.gameobjectVirtualY = (string)RuntimeServices.Coerce(RuntimeServices.GetSlice(fields, string.Empty, new object[1]
           {
-            (object) 5
+            5
           }), typeof(string));
                 body.gameobjectCreate = (string)RuntimeServices.Coerce(RuntimeServices.GetSlice(fields, string.Empty, new object[1]
           {
-            (object) 10
+            10
           }), typeof(string));
                 body.gameobjectUniform = (string)RuntimeServices.Coerce(RuntimeServices.GetSlice(fields, string.Empty, new object[1]
           {
-            (object) 12
+            12
           }), typeof(string));
-                arrBodies[arrBodies.Count] = (object)body;
+                arrBodies[arrBodies.Count] = body;
             }
         }
     }

@@ -33,17 +33,17 @@ public class SpawnerHauptmann : MonoBehaviour
 
     public void FixedUpdate()
     {
-        lastDrop = RuntimeServices.InvokeBinaryOperator("op_Addition", (object)lastDrop, 1);
+        lastDrop = RuntimeServices.InvokeBinaryOperator("op_Addition", lastDrop, 1);
         // After the first try, attempts run only once more than 10 s have passed since timeStart.
-        if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", RuntimeServices.InvokeBinaryOperator("op_Subtraction", (object)Time.time, timeStart), (object)10f)) || RuntimeServices.ToBool(startFlag))
+        if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", RuntimeServices.InvokeBinaryOperator("op_Subtraction", Time.time, timeStart), 10f)) || RuntimeServices.ToBool(startFlag))
         {
-            startFlag = (object)false;
+            startFlag = false;
             float distance = Vector3.Distance(this.transform.position, player.transform.position);
             // No spawn while the player is within 1 unit. timeStart resets only when this passes,
             // so refused attempts repeat every fixed step.
             if (distance > 1f && RuntimeServices.ToBool(RuntimeServices.Invoke(gameLogic, "checkNewEnemies", new object[0])))
             {
-                spawnCounter = RuntimeServices.InvokeBinaryOperator("op_Addition", (object)spawnCounter, 1);
+                spawnCounter = RuntimeServices.InvokeBinaryOperator("op_Addition", spawnCounter, 1);
                 timeStart = Time.time;
                 if (generateObjectType && this.transform)
                 {
@@ -61,30 +61,30 @@ public class SpawnerHauptmann : MonoBehaviour
                         object gameObject = UnityEngine.Object.Instantiate(generateObjectType, this.transform.position, this.transform.rotation);
                         object damageScript = UnityRuntimeServices.Invoke(gameObject, "GetComponent", new object[1]
                         {
-                    (object) "HauptmannCharacterDamage"
+                    "HauptmannCharacterDamage"
                         }, typeof (MonoBehaviour));
                         // GameObject.Find returns null if no "Enemies" object exists, and setting
                         // the parent below then throws.
                         GameObject enemies = GameObject.Find("Enemies");
                         object container = UnityRuntimeServices.Invoke(RuntimeServices.GetProperty(gameObject, "transform"), "Find", new object[1]
                         {
-                    (object) "HauptmannContainer"
+                    "HauptmannContainer"
                         }, typeof (MonoBehaviour));
                         object model = UnityRuntimeServices.Invoke(RuntimeServices.GetProperty(container, "transform"), "Find", new object[1]
                         {
-                    (object) "hauptmann115"
+                    "hauptmann115"
                         }, typeof (MonoBehaviour));
                         object chest = UnityRuntimeServices.Invoke(RuntimeServices.GetProperty(model, "transform"), "Find", new object[1]
                         {
-                    (object) "Chest"
+                    "Chest"
                         }, typeof (MonoBehaviour));
                         object chestObject = RuntimeServices.GetProperty(chest, "gameObject");
                         Transform enemiesTransform = enemies.transform;
                         object spawnedTransform = RuntimeServices.GetProperty(gameObject, "transform");
-                        RuntimeServices.SetProperty(spawnedTransform, "parent", (object)enemiesTransform);
+                        RuntimeServices.SetProperty(spawnedTransform, "parent", enemiesTransform);
                         UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[1]
                         {
-                    new UnityRuntimeServices.MemberValueTypeChange((object) gameObject, "transform", spawnedTransform)
+                    new UnityRuntimeServices.MemberValueTypeChange(gameObject, "transform", spawnedTransform)
                         });
                         // The green chest and charakterType 1 are always set together, so they
                         // stay in step.
@@ -93,21 +93,21 @@ public class SpawnerHauptmann : MonoBehaviour
                             Texture2D texture = this.textureVariantGreen;
                             object chestRenderer = RuntimeServices.GetProperty(chestObject, "renderer");
                             object chestMaterial = RuntimeServices.GetProperty(chestRenderer, "material");
-                            RuntimeServices.SetProperty(chestMaterial, "mainTexture", (object)texture);
+                            RuntimeServices.SetProperty(chestMaterial, "mainTexture", texture);
                             UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[2]
                             {
                         new UnityRuntimeServices.MemberValueTypeChange(chestRenderer, "material", chestMaterial),
                         new UnityRuntimeServices.MemberValueTypeChange(chestObject, "renderer", chestRenderer)
                             });
-                            RuntimeServices.SetProperty(damageScript, "charakterType", (object)1);
+                            RuntimeServices.SetProperty(damageScript, "charakterType", 1);
                         }
                         // lastDrop counts fixed steps since the last actual spawn and resets only
                         // here.
-                        lastDrop = (object)0;
+                        lastDrop = 0;
                     }
                 }
                 else
-                    MonoBehaviour.print((object)"SpawnerHauptmann.couldnotfind");
+                    MonoBehaviour.print("SpawnerHauptmann.couldnotfind");
             }
         }
     }

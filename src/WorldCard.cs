@@ -92,7 +92,7 @@ public class WorldCard : MonoBehaviour
 		waiter -= 1;		
 		if(waiter<0)
 		{
-			if(((System.Collections.CollectionBase)arrBodies).Count > arrBodyIndex)
+			if(arrBodies.Count > arrBodyIndex)
 			{
 				object tmp = arrBodies[arrBodyIndex];
 				/* Generate New Body */
@@ -159,7 +159,7 @@ public class WorldCard : MonoBehaviour
 		x.gameobjectCreate = String.Empty;
 
 		// Writing at index Count appends to the array.
-		arrBodies[((System.Collections.CollectionBase)arrBodies).Count] = x;
+		arrBodies[arrBodies.Count] = x;
 	}
 	
 	public void OnGUI()
@@ -199,14 +199,14 @@ public class WorldCard : MonoBehaviour
 	{
 		// The first line starts with the id to send on the next poll. Each further line is one
 		// ';'-separated record.
-		object arrRawLines = UnityScript.Lang.UnityRuntimeServices.Invoke(txt, "Split", new object[]{Convert.ChangeType("\n", typeof(char))}, typeof(MonoBehaviour));
+		object arrRawLines = UnityScript.Lang.UnityRuntimeServices.Invoke(txt, "Split", new object[]{'\n'}, typeof(MonoBehaviour));
 		for(int i=0 ; Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", i, Boo.Lang.Runtime.RuntimeServices.GetProperty(arrRawLines, "Length"))) ; ++i)
 		{
-			object lineTmp = (object)Boo.Lang.Runtime.RuntimeServices.GetSlice(arrRawLines, string.Empty, new object[]{i});
+			object lineTmp = Boo.Lang.Runtime.RuntimeServices.GetSlice(arrRawLines, string.Empty, new object[]{i});
 
-			object arrRawInfo = UnityScript.Lang.UnityRuntimeServices.Invoke(lineTmp, "Split", new object[]{Convert.ChangeType(";", typeof(char))}, typeof(MonoBehaviour));
+			object arrRawInfo = UnityScript.Lang.UnityRuntimeServices.Invoke(lineTmp, "Split", new object[]{';'}, typeof(MonoBehaviour));
 			if( i == 0 ) {				
-				actualId = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", String.Empty, (object)Boo.Lang.Runtime.RuntimeServices.GetSlice(arrRawInfo, string.Empty, new object[]{0})), typeof(string));
+				actualId = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", String.Empty, Boo.Lang.Runtime.RuntimeServices.GetSlice(arrRawInfo, string.Empty, new object[]{0})), typeof(string));
 			} else {
 				// Lines whose first field has fewer than 2 characters, such as an empty trailing
 				// line, are skipped. A kept line needs at least 11 fields, since field 10 is read.
@@ -224,7 +224,7 @@ public class WorldCard : MonoBehaviour
 					x.gameobjectVirtualX = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.GetSlice(arrRawInfo, string.Empty, new object[]{4}), typeof(string));
 					x.gameobjectVirtualY = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.GetSlice(arrRawInfo, string.Empty, new object[]{5}), typeof(string));
 					x.gameobjectCreate = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.GetSlice(arrRawInfo, string.Empty, new object[]{10}), typeof(string));
-					arrBodies[((System.Collections.CollectionBase)arrBodies).Count] = x;
+					arrBodies[arrBodies.Count] = x;
 				}
 			}
 		} 

@@ -86,7 +86,7 @@ public class WorldCardPositions : MonoBehaviour
 		waiter -= 1;		
 		if(waiter<0)
 		{
-			if(((System.Collections.CollectionBase)arrBodies).Count > arrBodyIndex)
+			if(arrBodies.Count > arrBodyIndex)
 			{
 				object tmp = arrBodies[arrBodyIndex];
 				arrBodyIndex += 1;
@@ -131,7 +131,7 @@ public class WorldCardPositions : MonoBehaviour
 		x.gameobjectCreate = String.Empty;
 
 		// Writing at index Count appends to the array.
-		arrBodies[((System.Collections.CollectionBase)arrBodies).Count] = x;
+		arrBodies[arrBodies.Count] = x;
 	}
 	
 	public void OnGUI()
@@ -170,14 +170,14 @@ public class WorldCardPositions : MonoBehaviour
 	{
 		// The first line starts with the id for the next poll. Each further line is one
 		// ';'-separated record.
-		object arrRawLines = UnityScript.Lang.UnityRuntimeServices.Invoke(txt, "Split", new object[]{Convert.ChangeType("\n", typeof(char))}, typeof(MonoBehaviour));
+		object arrRawLines = UnityScript.Lang.UnityRuntimeServices.Invoke(txt, "Split", new object[]{'\n'}, typeof(MonoBehaviour));
 		for(int i=0 ; Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", i, Boo.Lang.Runtime.RuntimeServices.GetProperty(arrRawLines, "Length"))) ; ++i)
 		{
-			object lineTmp = (object)Boo.Lang.Runtime.RuntimeServices.GetSlice(arrRawLines, string.Empty, new object[]{i});
+			object lineTmp = Boo.Lang.Runtime.RuntimeServices.GetSlice(arrRawLines, string.Empty, new object[]{i});
 
-			object arrRawInfo = UnityScript.Lang.UnityRuntimeServices.Invoke(lineTmp, "Split", new object[]{Convert.ChangeType(";", typeof(char))}, typeof(MonoBehaviour));
+			object arrRawInfo = UnityScript.Lang.UnityRuntimeServices.Invoke(lineTmp, "Split", new object[]{';'}, typeof(MonoBehaviour));
 			if( i == 0 ) {				
-				actualId = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", String.Empty, (object)Boo.Lang.Runtime.RuntimeServices.GetSlice(arrRawInfo, string.Empty, new object[]{0})), typeof(string));
+				actualId = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", String.Empty, Boo.Lang.Runtime.RuntimeServices.GetSlice(arrRawInfo, string.Empty, new object[]{0})), typeof(string));
 			} else {
 				// Lines whose first field is shorter than 2 characters are skipped. A kept line
 				// needs at least 11 fields, since field 10 is read.
@@ -195,7 +195,7 @@ public class WorldCardPositions : MonoBehaviour
 					x.gameobjectVirtualX = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.GetSlice(arrRawInfo, string.Empty, new object[]{4}), typeof(string));
 					x.gameobjectVirtualY = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.GetSlice(arrRawInfo, string.Empty, new object[]{5}), typeof(string));
 					x.gameobjectCreate = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.GetSlice(arrRawInfo, string.Empty, new object[]{10}), typeof(string));
-					arrBodies[((System.Collections.CollectionBase)arrBodies).Count] = x;
+					arrBodies[arrBodies.Count] = x;
 				}
 			}
 		} 
