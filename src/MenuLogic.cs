@@ -75,34 +75,33 @@ public class MenuLogic : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// menupoint must be a string and onclick a bool; the casts throw otherwise. A change of point
-	/// plus a click plays the sound twice.
+	/// A change of point plus a click plays the sound twice.
 	/// </summary>
-	public void DoCommand(object menupoint, object onclick){
-		if (menupointOld != (string)menupoint) 
+	public void DoCommand(string menupoint, bool onclick){
+		if (menupointOld != menupoint) 
 				DoSound ();
 
-		menupointOld =(string)menupoint ;
+		menupointOld = menupoint;
 
-		if ( (bool)onclick)
+		if (onclick)
 				DoSound ();
 
 
 
 		// "actual" never overwrites actualMenupoint, so it always replays a real point. A hover on
 		// "actual" changes nothing.
-		if ((string)menupoint == "actual") {
-					if ((bool)onclick)
+		if (menupoint == "actual") {
+					if (onclick)
 										DoCommand (actualMenupoint, true);
 
 			} else {
-					actualMenupoint = (string)menupoint;
+					actualMenupoint = menupoint;
 			}
 
 
 
 
-		if ((string)menupoint == "laichenberg") {
+		if (menupoint == "laichenberg") {
 				SetText ("laichenberg(defect3)"
 							+ "\nfraq spawn"
 							+ "\nlaichenberg is an egoshooter with a defect. \n frags (kills) are corpses; \nand unlike in other games, \nthey do not disappear."+"\ngameart game"
@@ -114,8 +113,8 @@ public class MenuLogic : MonoBehaviour {
 			}
 
 
-		if ((string)menupoint == "play") {
-					if ((bool)onclick) {
+		if (menupoint == "play") {
+					if (onclick) {
                         Application.LoadLevel("LaichenbergStoryThenGame");
 					} else {	
 							SetText ("laichenberg is an egoshootergame."
@@ -127,8 +126,8 @@ public class MenuLogic : MonoBehaviour {
 					}
 				}
 
-		if ((string)menupoint == "mountain") {
-					if ((bool)onclick) {
+		if (menupoint == "mountain") {
+					if (onclick) {
                     Application.LoadLevel("LaichenbergTrashContainer");
 					} else {
 							SetText ("look into the worldwide stream of"
@@ -138,8 +137,8 @@ public class MenuLogic : MonoBehaviour {
 						}
 				}
 
-		if ((string)menupoint == "globe") {
-					if ((bool)onclick) {
+		if (menupoint == "globe") {
+					if (onclick) {
 						Application.LoadLevel("LaichenbergWorld");
 
 					} else {
@@ -151,8 +150,8 @@ public class MenuLogic : MonoBehaviour {
 						}
 		}
 
-		if ((string)menupoint == "story") {
-			if ((bool)onclick) {
+		if (menupoint == "story") {
+			if (onclick) {
 				Application.LoadLevel("LaichenbergStory"); 
 			
 				} else {
@@ -166,8 +165,8 @@ public class MenuLogic : MonoBehaviour {
 						backgroundBox3.renderer.material.mainTexture =  textureStory0;
 					}
 				}
-		if ((string)menupoint == "zallevel") {
-			if ((bool)onclick) {
+		if (menupoint == "zallevel") {
+			if (onclick) {
 				Application.OpenURL ("http://www.velarte.example/");
 			} else {
 					SetText ("velarte is an art group "
@@ -186,14 +185,14 @@ public class MenuLogic : MonoBehaviour {
 		}
 		
 		// A click only logs "about". A hover sets neither the text nor the pictures.
-		if ((string)menupoint == "about") { 
-					if ((bool)onclick) {
+		if (menupoint == "about") { 
+					if (onclick) {
 						print ("about");
 					}
 				}
 		
-		if ((string)menupoint == "web") {
-					if ((bool)onclick) {
+		if (menupoint == "web") {
+					if (onclick) {
 						Application.OpenURL ("http://laichenberg.velarte.example/");
 
 					} else {
@@ -207,8 +206,8 @@ public class MenuLogic : MonoBehaviour {
 
 
 		
-		if ((string)menupoint == "quit") {
-					if ((bool)onclick) {
+		if (menupoint == "quit") {
+					if (onclick) {
 						print ("quit");
 						Application.Quit ();
 					} else {
@@ -245,11 +244,11 @@ public class MenuLogic : MonoBehaviour {
 
 
     /// <summary>
-    /// infoTextObject must carry a TextMesh, and text must be a string.
+    /// infoTextObject must carry a TextMesh.
     /// </summary>
-    public void SetText(object text)
+    public void SetText(string text)
     {
-        ((TextMesh)infoTextObject.GetComponent("TextMesh")).text = (string)text;
+        ((TextMesh)infoTextObject.GetComponent("TextMesh")).text = text;
     }
 
     /// <summary>
