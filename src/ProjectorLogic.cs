@@ -49,7 +49,7 @@ public class ProjectorLogic : MonoBehaviour
         if (Input.anyKeyDown) Application.LoadLevel("LaichenbergMenu");
         // The decrement comes before the test, so after a reset to 100 the next fetch comes 101
         // steps later.
-        this.checkBodyCounter = checked(this.checkBodyCounter - 1);
+        this.checkBodyCounter -= 1;
         if (this.checkBodyCounter < 0)
         {
             this.StartCoroutine_Auto(checkDeadBodies());
@@ -59,7 +59,7 @@ public class ProjectorLogic : MonoBehaviour
             if (!this.internetActive && UnityEngine.Random.Range(0, 3) == 0) 
                 addRandomBody();
         }
-        this.waiter = checked(this.waiter - 1);
+        this.waiter -= 1;
         if (this.waiter < 0)
         {
             // arrBodyIndex only moves forward and bodies are never removed, so it always points at
@@ -88,10 +88,10 @@ public class ProjectorLogic : MonoBehaviour
                     GameObject chestObject = chest.gameObject;
                     chestObject.renderer.material.mainTexture = this.textureVariantGreen;
                 }
-                this.arrBodyIndex = checked(this.arrBodyIndex + 1);
+                this.arrBodyIndex += 1;
                 // Counts bodies for this scene. Random bodies raise it both when queued and when
                 // dropped.
-                this.inDieserDeponieCounter = checked(this.inDieserDeponieCounter + 1);
+                this.inDieserDeponieCounter += 1;
             }
             this.waiter = 20;
         }
@@ -112,7 +112,7 @@ public class ProjectorLogic : MonoBehaviour
     /// </summary>
     public void addRandomBody()
     {
-        inDieserDeponieCounter = checked(inDieserDeponieCounter + 1);
+        inDieserDeponieCounter += 1;
         DeadBody randomBody = new DeadBody();
         randomBody.gameobjectId = string.Empty;
         randomBody.gameobjectIp = "1.1.1.1";
@@ -149,7 +149,7 @@ public class ProjectorLogic : MonoBehaviour
             {
                 RuntimeServices.SetProperty(this.gameobjectStatusText.GetComponent(typeof (TextMesh)), "text", "no access to internet.\ncould not get latest fraqs.\nUse random for visualisation.\nplease connect to the internet\nand 'enjoy' the worldwide stream.");
                 this.internetActive = false;
-                this.internetActiveError = checked(this.internetActiveError + 1);
+                this.internetActiveError += 1;
                 if (this.internetActiveError == 1) this.addRandomBody();
             }
             else

@@ -21,7 +21,7 @@ public class SplashScreen : MonoBehaviour
         MonoBehaviour.print(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("size: ", screenSize), "/"), splashHeight));
         // Right-aligns the texture. With a 1280 screen and a 1024 texture, x is 256. A wider
         // texture gives a negative x.
-        int imgX = checked(Screen.width - StoryScreen2.width);
+        int imgX = Screen.width - StoryScreen2.width;
         float imgY = Screen.height / 2f - (splashHeight / 2);
         MonoBehaviour.print(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("pos: ", imgX), "/"), imgY));
         GUI.Label(new Rect(imgX, imgY, screenSize, splashHeight), StoryScreen2);
@@ -34,7 +34,7 @@ public class SplashScreen : MonoBehaviour
 
     public void FixedUpdate()
     {
-        this.counter = checked(this.counter - 1);
+        this.counter -= 1;
         if (this.counter < 0) GoToMenu();
         if (Input.anyKey) GoToMenu();
     }

@@ -39,7 +39,7 @@ public class Story : MonoBehaviour
         if (this.storyIndex > 6) this.SplashScreen = this.StoryScreen5;
         int screenSize = Screen.width;
         float splashHeight = Screen.width / 2f;
-        int imgX = checked(Screen.width - SplashScreen.width);
+        int imgX = Screen.width - SplashScreen.width;
         float imgY = Screen.height / 2f - (splashHeight / 2);
         GUI.Label(new Rect(imgX, imgY, screenSize, splashHeight), this.SplashScreen);
     }
@@ -55,12 +55,12 @@ public class Story : MonoBehaviour
 
     public void FixedUpdate()
     {
-        this.counter = checked(this.counter - 1);
+        this.counter -= 1;
         // The counter must reach −1, so each image lasts 201 steps. Index 7 is reached after 1407
         // steps, and that ends the story.
         if (this.counter < 0)
         {
-            this.storyIndex = checked(this.storyIndex + 1);
+            this.storyIndex += 1;
             this.counter = this.countImage;
         }
         if (this.storyIndex > 6) GoToMenu();
