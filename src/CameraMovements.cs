@@ -2,7 +2,6 @@ using UnityEngine;
 
 [System.Serializable]
 public class CameraMovements : MonoBehaviour {
-	public CameraMovements(): base() { }
 	private float schaukel = 0f;
 	private Vector3 positionLocalHere;
 	public virtual void Start() {

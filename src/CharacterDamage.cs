@@ -2,7 +2,6 @@ using UnityEngine;
 
 [System.Serializable]
 public class CharacterDamage : MonoBehaviour {
-	public CharacterDamage(): base() { }
 	public float hitPoints = 100.0f;
 	public Transform deadReplacement;
 	public AudioClip dieSound;

@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 [System.Serializable]
 public class DeponieRagdoll : MonoBehaviour {
-	public DeponieRagdoll(): base() { }
 	// Use this for initialization
 	public virtual void Start() { }
 	

@@ -5,11 +5,6 @@ public class DoCollision : MonoBehaviour {
 	private bool	firstCollision;
 	private bool	dieNow = false;
 	private int countDead = 0;
-	public DoCollision() {
-		firstCollision		= false;
-		dieNow				= false;
-		countDead			= 0;
-	}
 
 	public virtual void Update() {
 		if (countDead == 0 && dieNow) {

@@ -2,7 +2,6 @@ using UnityEngine;
 
 [System.Serializable]
 public class DoCollisionEnter : MonoBehaviour {
-	public DoCollisionEnter(): base() { }
 
 	public virtual void OnCollisionEnter(Collision collision) {
 		// Ignores collisions between parts of the same root hierarchy.

@@ -2,7 +2,6 @@ using UnityEngine;
 
 [System.Serializable]
 public class FadeOut : MonoBehaviour {
-	public FadeOut(): base() { }
 	/// <summary>
 	/// 351 FixedUpdate steps until deactivation, about 7 s at 0.02 s per step.
 	/// </summary>

@@ -3,7 +3,6 @@ using UnityEngine;
 
 [System.Serializable]
 public class GameLogic : MonoBehaviour {
-	public GameLogic(): base() { }
 	public float playerHealth = 100.0f;
 	// Fixed steps left in which the player takes no damage after a death.
 	public int justDied = 0;

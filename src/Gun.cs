@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 [System.Serializable]
 public class Gun : MonoBehaviour {
-	public Gun(): base() { }
 	public float range = 100.0f;
 	public float fireRate = 0.5f;
 	public float damage = 10.0f;

@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 [System.Serializable]
 public class Ideen : MonoBehaviour {
-	public Ideen(): base() { }
 	public virtual void Update() { }
 	public virtual void Main() { }
 }

@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 [System.Serializable]
 public class MenuPoint : MonoBehaviour {
-	public MenuPoint(): base() { }
 
 	public virtual void OnMouseOver() {
 		Menu().DoCommand(name, false);

@@ -2,7 +2,6 @@ using UnityEngine;
 
 [System.Serializable]
 public class MouseOrbitRotate : MonoBehaviour {
-	public MouseOrbitRotate(): base() { }
 	public Transform target;
 	public float distance = 10.0f;
 
