@@ -2,7 +2,6 @@
 // code, runs the frame loop and turns typed lines into input; what a player would see is printed.
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang;
 
 /// <summary>
 /// Holds all values as strings with empty defaults, except lat/lng. It has no gameobjectUniform

@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using System.Collections;
 
 /// <summary>
 /// Streams location records onto the globe. It polls the server and queues each record in
