@@ -46,8 +46,8 @@ public class CharacterDamage : MonoBehaviour {
 		// Only a root named Player dies here; other roots are left untouched.
 		if (thisGameObject.name == "Player") {
 			Vector3 cameraPosition = playerDieCamera.transform.position;
-			cameraPosition.x = transform.transform.position.x;
-			cameraPosition.z = transform.transform.position.z;
+			cameraPosition.x = transform.position.x;
+			cameraPosition.z = transform.position.z;
 			playerDieCamera.transform.position = cameraPosition;
 			
 			gameLogicObjectScript.JustDied();

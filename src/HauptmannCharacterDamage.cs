@@ -15,10 +15,10 @@ public class HauptmannCharacterDamage : MonoBehaviour
 		if (hitPoints <= 0) return;
 		hitPoints -= damage;
 		if (hitPoints <= 0) {
-            GameObject GameLogicObject = GameObject.Find("GameLogic");
+            GameObject gameLogicObject = GameObject.Find("GameLogic");
             // Reports the body to GameLogic through a late-bound call to saveDeadBodyExt with this
             // transform, false and charakterType. It throws if no object named "GameLogic" exists.
-            UnityScript.Lang.UnityRuntimeServices.Invoke ( GameLogicObject.GetComponent("GameLogic") ,"saveDeadBodyExt", new object[] {transform,false,charakterType}, typeof(MonoBehaviour)); 
+            UnityScript.Lang.UnityRuntimeServices.Invoke ( gameLogicObject.GetComponent("GameLogic") ,"saveDeadBodyExt", new object[] {transform,false,charakterType}, typeof(MonoBehaviour)); 
 
 			Detonate ();
 		}
@@ -46,20 +46,20 @@ public class HauptmannCharacterDamage : MonoBehaviour
             // must exist in deadReplacement, or Find returns null and this throws.
             if (charakterTypeBefore == 1)
             {
-                Transform HauptmannContainerTransform = dead.transform.Find("HauptmannContainer"  );
+                Transform hauptmannContainerTransform = dead.transform.Find("HauptmannContainer"  );
 
-                Transform hauptmann115Transform = HauptmannContainerTransform.transform.Find("hauptmann115");
+                Transform hauptmann115Transform = hauptmannContainerTransform.transform.Find("hauptmann115");
                 Transform chestTransform = hauptmann115Transform.transform.Find("Chest");
 
-                GameObject o = chestTransform.gameObject;
-                o.renderer.material.mainTexture =  textureVariantGreen;
+                GameObject chestObject = chestTransform.gameObject;
+                chestObject.renderer.material.mainTexture =  textureVariantGreen;
             }
 
 
             // The corpse is parented under "Enemies" so corpses stay grouped in the scene. This
             // requires that object to exist.
-            GameObject gameObject2 = GameObject.Find("Enemies");
-            dead.transform.parent =  gameObject2.transform;
+            GameObject enemies = GameObject.Find("Enemies");
+            dead.transform.parent =  enemies.transform;
 
 
 		}

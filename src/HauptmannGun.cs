@@ -49,9 +49,9 @@ public class HauptmannGun :MonoBehaviour
 			// turning eases in. At 60 fps each frame covers about 3% of the gap.
 			transform.rotation = Quaternion.Slerp(transform.rotation, look_rotation, Time.deltaTime * 2);
 
-            Vector3 vec = transform.TransformDirection(Vector3.forward); 
+            Vector3 forward = transform.TransformDirection(Vector3.forward); 
             Vector3 target_dir = target.position - transform.position;
-            if ((Vector3.Angle(vec, target_dir) < shootAngleDistance))
+            if ((Vector3.Angle(forward, target_dir) < shootAngleDistance))
             {
                 // SendMessage reaches every component on this object that has a Fire method. It
                 // fires every frame while aimed, so any rate limiting must happen in the receiver.
